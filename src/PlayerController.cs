@@ -172,7 +172,7 @@ public class PlayerController : MonoBehaviour, IDamageable
         }
 
         // Movement stays locked until something calls UnLockMovement.
-        if (Input.GetKeyDown(KeyCode.E) && Interactable != null)
+        if (Input.GetKeyDown(KeyCode.E) && Interactable != null && !dialogueUI.IsOpen)
         {
             LockMovement();
             Interactable.Interact(this);
