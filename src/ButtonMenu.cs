@@ -18,6 +18,7 @@ public class ButtonMenu : MonoBehaviour
     public void GoToMainMenu()
     {
         Debug.Log("Going to Main Menu...");
+        Time.timeScale = 1f;
         // The path must match a scene in the build settings.
         SceneManager.LoadScene("Scenes/0_Menu/MainMenu");
     }

@@ -146,4 +146,213 @@ public class JobTests : Play
         Do("hold 0.5 Horizontal=1");
         Assert.True(player.transform.position.x > 2f);
     }
+
+    [Fact]
+    public void Job9_AxesMoveAndFaceThePlayer_RollDashes_CameraAndShadowFollow()
+    {
+        Host.Start(3);
+        var player = Find("Player");
+        Do("hold 1 Horizontal=-1 Vertical=1");
+        Near(new Vector2(-3.46f, 3.46f), player.transform.position);
+        Assert.True(Get<SpriteRenderer>("Player").flipX);
+        Assert.Equal(0.169723f, Get<CapsuleCollider2D>("Player").offset.x);
+        Assert.Equal(-1.57f, Find("SwordHitbox").transform.localPosition.x);
+        Assert.True(Get<Transform>("Shadow").localScale.x < 0);
+        Assert.True(player.GetComponents<AudioSource>().Single(s => s.clip?.name == "Run").isPlaying);
+        Do("wait 1");
+        Near(player.transform.position, Find("Camera").transform.position);
+
+        Do("hold 0.1 Horizontal=1", "wait 0.1");
+        float x = player.transform.position.x;
+        Assert.Equal(1.57f, Find("SwordHitbox").transform.localPosition.x);
+        Do("press Roll", "wait 0.5");
+        Assert.Equal(x + 3f, player.transform.position.x, 2);
+    }
+
+    [Fact]
+    public void Job10_AttacksSetTheAnimator_HeavyPlaysTwoSwordSounds_AttackEndAllowsARoll()
+    {
+        Host.Start(3);
+        var player = Find("Player");
+        var animator = player.GetComponent<Animator>();
+        var sword = player.GetComponents<AudioSource>().Single(s => s.clip?.name == "SwordHit");
+        Do("wait 0.1", "press StabAttack");
+        Assert.True(animator.GetBool("IsAttacking") && animator.GetBool("StabAt"));
+        Assert.True(sword.isPlaying);
+        Do("wait 0.6", "press Roll", "wait 0.5");
+        Assert.Equal(0f, player.transform.position.x);
+
+        Do("event Player EndSwordAttack", "press HeavyAttack");
+        Assert.True(animator.GetBool("HeavyAt"));
+        Do("wait 0.6");
+        Assert.True(sword.isPlaying);
+        Do("event Player EndSwordAttack", "press Roll", "wait 0.5");
+        Assert.Equal(3f, player.transform.position.x, 2);
+    }
+
+    [Fact]
+    public void Job11_ThreeSwordHitsOnTheDummyFadeToBlackAndLoadTheArena()
+    {
+        Host.Start(2);
+        Repeat(3, "press StabAttack", "touch SwordHitbox Dummy", "part SwordHitbox Dummy", "event Player EndSwordAttack");
+        Assert.True(Get<Animator>("Dummy").GetBool("IsHit"));
+        Do("wait 0.5");
+        Assert.InRange(Get<Image>("FadePanel").color.a, 0.3f, 0.8f);
+        Do("wait 0.6");
+        Assert.Equal(3, Scene);
+    }
+
+    [Fact]
+    public void Job12_EnemySwordsAndTrapsHurtAndPushThePlayer_AtZeroHealthHeDies()
+    {
+        Host.Start(3);
+        var player = Find("Player");
+        var bar = Get<Slider>("PlayerHealthBar");
+        Do("touch Player Lever", "press E", "wait 1.1", "touch GladiatorSword Player");
+        Assert.Equal(90f, bar.value);
+        Assert.True(Get<Image>("PlayerHealthBar").color.r > 0);
+        Assert.Contains(player.GetComponents<AudioSource>(), s => s.isPlaying && s.clip.name.StartsWith("Grunt"));
+        Do("wait 0.1");
+        Assert.True(player.transform.position.y < -1f);
+
+        Repeat(9, "touch Trap Player", "part Trap Player");
+        Assert.Equal(0f, bar.value);
+        Assert.Equal(Color.red, Get<Image>("PlayerHealthBar").color);
+        Assert.Null(Find("PauseController"));
+        Do("wait 1");
+        var music = Find("ArenaMusic").GetComponents<AudioSource>();
+        Assert.InRange(music[0].volume, 0.4f, 0.6f);
+        Do("wait 1.1");
+        Assert.False(music[0].isPlaying || music[1].isPlaying);
+        Assert.True(music[2].isPlaying);
+        Assert.Null(Find("DeathScreen"));
+        Do("wait 0.5");
+        Assert.NotNull(Find("DeathScreen"));
+    }
+
+    [Fact]
+    public void Job13_DeathScreenButtonsWorkOnceEnabled_MenuAndPlayAgain()
+    {
+        foreach (var (button, scene) in new[] { ("ButtonMenu", 1), ("ButtonPlay", 3) })
+        {
+            Host.Start(3);
+            Do("wait 0.1");
+            Repeat(10, "touch Trap Player", "part Trap Player");
+            Do("wait 2.6");
+            Assert.Equal("Empty", Get<Animator>("YouDiedText").state);
+            Assert.True(Get<Animator>("Background").GetBool("StartAnimation"));
+            Do("event YouDiedText OnAnimationEnd", "click " + button, "wait 4.1");
+            Assert.True(Get<Animator>(button).GetBool("StartAnimation"));
+            Assert.Equal(3, Scene);
+
+            var player = Find("Player");
+            Do("event " + button + " EnableButtonInteraction", "click " + button);
+            Assert.NotNull(Find("DeathFadeOut"));
+            Do("wait 2.1");
+            Assert.False(Find("ArenaMusic").GetComponents<AudioSource>()[2].isPlaying);
+            Do("wait 2");
+            Assert.Equal(scene, Scene);
+            Assert.True(player == null);
+        }
+    }
+
+    [Fact]
+    public void Job14_TheLeverReleasesTheEnemiesOneByOne_TheLastDefeatShowsTheWinScreen()
+    {
+        Host.Start(3);
+        Do("wait 0.1", "touch Player Lever", "press E");
+        Assert.True(Get<Animator>("Gate").GetBool("OpenGate") && Get<Animator>("Lever").GetBool("Activate"));
+        Assert.Equal("GateOpen", Get<AudioSource>("Gate").playingOneShot.name);
+        Assert.Null(Find("LeverPrompt"));
+        Do("wait 0.5");
+        Assert.InRange(Get<Camera>("Camera").fieldOfView, 65f, 85f);
+        Assert.Null(Find("Enemy(Clone)"));
+        Do("wait 0.5");
+        Near(new Vector2(0, 5), Find("Enemy(Clone)").transform.position);
+
+        Repeat(3, "touch SwordHitbox Enemy(Clone)", "part SwordHitbox Enemy(Clone)");
+        Assert.NotNull(Find("LeverPrompt"));
+        Do("press E", "wait 1.1");
+        Repeat(3, "touch SwordHitbox Enemy_otherChar(Clone)", "part SwordHitbox Enemy_otherChar(Clone)");
+        Assert.Equal("Victory", Get<AudioSource>("Lever").playingOneShot.name);
+        Do("wait 2.4");
+        Assert.Null(Find("WinScreen"));
+        Do("wait 0.2");
+        Assert.NotNull(Find("WinScreen"));
+        Assert.Null(Find("ArenaMusic"));
+    }
+
+    [Fact]
+    public void Job15_EnemiesChaseFaceAndAttackThePlayer_TakeHitsAndReportTheirDeath()
+    {
+        Host.Start(3);
+        Do("wait 0.1", "hold 1 Horizontal=1", "touch Player Lever", "press E", "wait 1.1");
+        var enemy = Find("Enemy(Clone)");
+        Do("wait 0.5");
+        Assert.True(enemy.transform.position.x > 0.5f && enemy.transform.position.y < 4.5f);
+        Assert.True(enemy.GetComponent<SpriteRenderer>().flipX);
+        Assert.Equal(1.57f, Find("GladiatorSword").transform.localPosition.x);
+        Do("touch Enemy(Clone) Player");
+        Assert.True(enemy.GetComponent<Animator>().GetBool("Attack"));
+        Vector3 at = enemy.transform.position;
+        Do("touch SwordHitbox Enemy(Clone)");
+        Assert.Equal(6f, Get<Slider>("EnemyHealthBar").value);
+        Do("wait 0.1");
+        Assert.True((enemy.transform.position - at).magnitude > 1f);
+        Repeat(2, "part SwordHitbox Enemy(Clone)", "touch SwordHitbox Enemy(Clone)");
+        Assert.Null(Find("EnemyHealthBar"));
+        Assert.NotNull(Find("LeverPrompt"));
+
+        // The other enemy also sounds its sword at each attack, every cooldown while in range.
+        Do("part Enemy(Clone) Player", "press E", "wait 1.1", "wait 0.1");
+        var other = Find("Enemy_otherChar(Clone)");
+        var sounds = other.GetComponents<AudioSource>();
+        Assert.True(sounds[3].isPlaying);
+        Do("touch Enemy_otherChar(Clone) Player");
+        Assert.True(sounds[0].isPlaying && !sounds[3].isPlaying);
+        Do("wait 0.6");
+        Assert.False(sounds[0].isPlaying);
+        Do("wait 1");
+        Assert.True(sounds[0].isPlaying);
+        Repeat(3, "touch SwordHitbox Enemy_otherChar(Clone)", "part SwordHitbox Enemy_otherChar(Clone)");
+        Assert.True(sounds[1].isPlaying && sounds[2].isPlaying);
+        Do("wait 4");
+        Assert.InRange(other.GetComponent<SpriteRenderer>().color.a, 0.1f, 0.9f);
+        Do("wait 1");
+        Assert.Null(Find("Enemy_otherChar(Clone)"));
+    }
+
+    [Fact]
+    public void Job16_EscapePausesAndResumes_ResumeAndMenuButtonsWork()
+    {
+        Host.Start(3);
+        var player = Find("Player");
+        var run = player.GetComponents<AudioSource>().Single(s => s.clip?.name == "Run");
+        Do("wait 0.1", "press Escape");
+        Assert.Equal(0f, Time.timeScale);
+        Assert.NotNull(Find("PauseMenu"));
+        Assert.False(player.GetComponent<PlayerController>().enabled || player.GetComponent<Animator>().enabled);
+        Assert.True(run.mute);
+        Assert.False(Get<AudioSource>("ArenaMusic").mute);
+        Do("hold 0.5 Horizontal=1");
+        Assert.Equal(0f, player.transform.position.x);
+
+        Do("press Escape");
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Null(Find("PauseMenu"));
+        Assert.True(player.GetComponent<PlayerController>().enabled && !run.mute);
+
+        Do("press Escape", "click Resume");
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Null(Find("PauseMenu"));
+        Do("hold 0.5 Horizontal=1");
+        Assert.True(player.transform.position.x > 2f);
+
+        Host.Start(3);
+        Do("wait 0.1", "press Escape", "click Menu", "wait 0.6");
+        Assert.Equal(1, Scene);
+        Assert.Equal(1f, Get<AudioSource>("MenuMusic").volume);
+        Do("click Play", "wait 4.1");
+        Assert.Equal(2, Scene);
+    }
 }
