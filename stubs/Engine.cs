@@ -71,7 +71,7 @@ namespace UnityEngine
             Refresh();
             foreach (var b in Behaviours())
             {
-                if (!b.started && b.enabled && b.gameObject.activeInHierarchy && b.gameObject.Live)
+                if (!b.started && b.enabled && b.gameObject.activeInHierarchy)
                 {
                     b.started = true;
                     b.Message("Start", null);
@@ -133,7 +133,7 @@ namespace UnityEngine
         {
             foreach (var b in Behaviours())
             {
-                if (b.started && b.enabled && b.gameObject.activeInHierarchy && b.gameObject.Live)
+                if (b.started && b.enabled && b.gameObject.activeInHierarchy)
                 {
                     b.Message(message, null);
                 }

@@ -93,7 +93,7 @@ namespace UnityEngine.Audio
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
     public struct Scene
     {
@@ -124,7 +124,7 @@ namespace UnityEngine.SceneManagement
 namespace TMPro
 {
     [Flags]
-    public enum FontStyles { Normal = 0, Bold = 1, Italic = 2, Underline = 4, LowerCase = 8, UpperCase = 16 }
+    public enum FontStyles { Normal = 0, Bold = 1, Italic = 2 }
 
     public class TMP_Text : Behaviour
     {

@@ -7,7 +7,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum KeyCode { None, Space, Return, E, Escape, LeftShift, RightShift, Mouse0 }
+    public enum KeyCode { Space, E, Escape, LeftShift, RightShift, Mouse0 }
 
     public static class Input
     {
