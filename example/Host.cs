@@ -38,6 +38,11 @@ public static class Host
         {
             Console.WriteLine(e.Message);
         }
+        catch (Exception e)
+        {
+            // A script's exception from a click or hover is logged, as the engine does.
+            Debug.LogException(e);
+        }
     }
 
     private static bool Do(string[] w)
