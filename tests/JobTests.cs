@@ -9,8 +9,6 @@ using Xunit;
 /// </summary>
 public class JobTests : Play
 {
-    private const string Menu = Scenes.Menu, Arena = Scenes.Arena;
-
     [Fact]
     public void Job1_SplashFadesOnAnyKeyAndOpensTheMenuAfterFourSeconds()
     {
