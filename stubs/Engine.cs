@@ -80,7 +80,7 @@ namespace UnityEngine
             if (Time.timeScale > 0)
             {
                 Send("FixedUpdate");
-                foreach (var body in LiveObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Rigidbody2D>()).ToList())
+                foreach (var body in Object.FindObjectsOfType<Rigidbody2D>())
                 {
                     body.Step();
                 }
