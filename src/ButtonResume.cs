@@ -19,8 +19,8 @@ public class ButtonResume : MonoBehaviour
     }
 
     /// <summary>
-    /// Enables every MonoBehaviour in the scene except this one, including ones that were disabled
-    /// before the pause.
+    /// Enables every MonoBehaviour in the scene except this one and those in scriptsToExclude,
+    /// including ones that were disabled before the pause.
     /// </summary>
     public void ResumeGame()
     {
@@ -32,9 +32,9 @@ public class ButtonResume : MonoBehaviour
         // Reaktivieren Sie die Skripten nach Spielstart
         foreach (MonoBehaviour script in allScripts)
         {
-            if (script != this) // Skripten, die nicht von der ButtonResume-Klasse verwaltet werden
+            if (script != this && System.Array.IndexOf(scriptsToExclude, script) < 0) // Skripten, die nicht von der ButtonResume-Klasse verwaltet werden
             {
-                script.enabled = true; // Reaktivieren Sie alle Skripten
+                script.enabled = true; // Reaktivieren Sie alle nicht ausgeschlossenen Skripten
             }
         }
 

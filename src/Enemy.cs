@@ -18,6 +18,7 @@ public class Enemy : MonoBehaviour, IDamageable
     private bool isPlayerInRange = false;
     private bool isAttacking = false;
     private bool isKnockedBack = false;
+    private Coroutine attackRoutine;  // The running attack loop
     public float moveSpeed = 3.5f;         // Set enemy move speed
     public float attackCooldown = 1.5f;    // Set cooldown between attacks
     private LeverController leverController;
@@ -130,6 +131,8 @@ public class Enemy : MonoBehaviour, IDamageable
     {
         if (!player.GetComponent<PlayerController>().Targetable)
         {
+            rb.velocity = Vector2.zero;
+            animator.SetBool("IsMoving", false);
             return;
         }
         animator.SetBool("IsMoving", true);  // Set Idle to false
@@ -172,12 +175,16 @@ public class Enemy : MonoBehaviour, IDamageable
         {
             return; // Do not start another attack if already attacking
         }
-        StartCoroutine(AttackPlayer());
+        attackRoutine = StartCoroutine(AttackPlayer());
     }
 
     void StopAttack()
     {
         isAttacking = false;      // Reset damage indicator
+        if (attackRoutine != null)
+        {
+            StopCoroutine(attackRoutine);  // End the attack loop, so coming back in range starts only one
+        }
     }
 
     /// <summary>
@@ -185,8 +192,6 @@ public class Enemy : MonoBehaviour, IDamageable
     /// </summary>
     IEnumerator AttackPlayer()
     {
-        // StopAttack clears isAttacking while the coroutine waits, so re-entering range can start
-        // a second loop next to the first.
         if (isAttacking)
         {
             yield break;
@@ -202,7 +207,7 @@ public class Enemy : MonoBehaviour, IDamageable
         //new attack only when Player still in range
         if (isPlayerInRange)
         {
-            StartCoroutine(AttackPlayer());
+            attackRoutine = StartCoroutine(AttackPlayer());
         }
 
         
@@ -247,8 +252,8 @@ public class Enemy : MonoBehaviour, IDamageable
     }
 
     /// <summary>
-    /// Unlike the Targetable setter, this leaves rb.simulated on and ends attack and knockback
-    /// coroutines, so isKnockedBack may stay true.
+    /// Unlike the Targetable setter, this leaves rb.simulated on; it ends attack and knockback
+    /// coroutines and clears their flags.
     /// </summary>
     public void UpdateTargetableState(bool targetable)
     {
@@ -261,6 +266,8 @@ public class Enemy : MonoBehaviour, IDamageable
             animator.SetBool("IsMoving", false);
             isPlayerInRange = false;
             StopAllCoroutines();
+            isAttacking = false;
+            isKnockedBack = false;
         }
 
     }

@@ -20,6 +20,7 @@ public class Enemy_otherChar : MonoBehaviour, IDamageable
     private bool isPlayerInRange = false;
     private bool isAttacking = false;
     private bool isKnockedBack = false;
+    private Coroutine attackRoutine;  // The running attack loop
     public float moveSpeed = 3.5f;         // Set enemy move speed
     public float attackCooldown = 1.5f;    // Set cooldown between attacks
     public float xposHitbox = -1.57f;
@@ -142,6 +143,9 @@ public class Enemy_otherChar : MonoBehaviour, IDamageable
     {
         if (!player.GetComponent<PlayerController>().Targetable)
         {
+            rb.velocity = Vector2.zero;
+            animator.SetBool("IsMoving", false);
+            enemySound.StopRun();
             return;
         }
         animator.SetBool("IsMoving", true);  // Set Idle to false
@@ -185,12 +189,16 @@ public class Enemy_otherChar : MonoBehaviour, IDamageable
         {
             return; // Do not start another attack if already attacking
         }
-        StartCoroutine(AttackPlayer());
+        attackRoutine = StartCoroutine(AttackPlayer());
     }
 
     void StopAttack()
     {
         isAttacking = false;      // Reset damage indicator
+        if (attackRoutine != null)
+        {
+            StopCoroutine(attackRoutine);  // End the attack loop, so coming back in range starts only one
+        }
     }
 
     IEnumerator AttackPlayer()
@@ -213,7 +221,7 @@ public class Enemy_otherChar : MonoBehaviour, IDamageable
         //new attack only when Player still in range
         if (isPlayerInRange)
         {
-            StartCoroutine(AttackPlayer());
+            attackRoutine = StartCoroutine(AttackPlayer());
         }
 
         
@@ -273,6 +281,8 @@ public class Enemy_otherChar : MonoBehaviour, IDamageable
             animator.SetBool("IsMoving", false);
             isPlayerInRange = false;
             StopAllCoroutines();
+            isAttacking = false;
+            isKnockedBack = false;
         }
 
     }

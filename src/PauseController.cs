@@ -26,7 +26,7 @@ public class PauseController : MonoBehaviour
         }
 
         // The list is taken once at Start, so objects spawned later are not touched by pause or
-        // resume, and destroyed ones are still listed.
+        // resume, and destroyed ones are still listed (the loops skip them).
         allScripts = FindObjectsOfType<MonoBehaviour>();
         if (player != null)
         {
@@ -65,12 +65,12 @@ public class PauseController : MonoBehaviour
             pauseMenuUI.SetActive(true);
         }
 
-        // Aktiviere Skripten, die nicht ausgeschlossen wurden
+        // Deaktiviere Skripten, die nicht ausgeschlossen wurden
         foreach (MonoBehaviour script in allScripts)
         {
-            if (script != this && !IsScriptExcluded(script))
+            if (script != null && script != this && !IsScriptExcluded(script))
             {
-                script.enabled = true;
+                script.enabled = false;
             }
         }
 
@@ -80,7 +80,7 @@ public class PauseController : MonoBehaviour
             playerAnimator.enabled = false;
         }
 
-        // Includes PlayerController, so its input stops until ResumeGame re-enables everything in
+        // Includes PlayerController, so its input stops until ResumeGame re-enables it with
         // allScripts.
         foreach (MonoBehaviour script in playerScripts)
         {
@@ -102,16 +102,16 @@ public class PauseController : MonoBehaviour
     public void ResumeGame()
     {
         isPaused = false;
-        // Resume enables every listed script, including ones in scriptsToExclude and ones that
-        // were off before.
+        // Resume enables every listed script except those in scriptsToExclude, including ones
+        // that were off before.
         Time.timeScale = 1f;
 
         // Reaktiviere die Skripten nach Spielstart
         foreach (MonoBehaviour script in allScripts)
         {
-            if (script != this)
+            if (script != null && script != this && !IsScriptExcluded(script))
             {
-                script.enabled = true; // Reaktiviere alle Skripten
+                script.enabled = true; // Reaktiviere alle nicht ausgeschlossenen Skripten
             }
         }
 

@@ -13,8 +13,6 @@ public class SplashScreen : MonoBehaviour
         // Überprüfe, ob eine Taste gedrückt wurde
         if (Input.anyKeyDown)
         {
-            // Every key press while the delay is running starts another load coroutine, each one
-            // loading scene 1.
             if (fadeOut != null)
             {
                 Animator fadeAnim = fadeOut.GetComponent<Animator>();
@@ -28,6 +26,8 @@ public class SplashScreen : MonoBehaviour
 
             // Starte das Laden der Szene nach einem Delay
             StartCoroutine(LoadSceneAfterDelay());
+            // Nur der erste Tastendruck zählt; die Coroutine läuft weiter
+            enabled = false;
         }
     }
 

@@ -291,7 +291,15 @@ public class JobTests : Play
         Assert.True(enemy.GetComponent<SpriteRenderer>().flipX);
         Assert.Equal(1.57f, Find("GladiatorSword").transform.localPosition.x);
         Do("touch Enemy(Clone) Player");
-        Assert.True(enemy.GetComponent<Animator>().GetBool("Attack"));
+        var animator = enemy.GetComponent<Animator>();
+        Assert.True(animator.GetBool("Attack"));
+        // Leaving and coming back within the cooldown attacks at once, then a cooldown later, not sooner.
+        Do("wait 0.4", "part Enemy(Clone) Player", "touch Enemy(Clone) Player");
+        animator.SetBool("Attack", false);
+        Do("wait 1.2");
+        Assert.False(animator.GetBool("Attack"));
+        Do("wait 0.4");
+        Assert.True(animator.GetBool("Attack"));
         Vector3 at = enemy.transform.position;
         Do("touch SwordHitbox Enemy(Clone)");
         Assert.Equal(6f, Get<Slider>("EnemyHealthBar").value);
@@ -312,6 +320,10 @@ public class JobTests : Play
         Assert.False(sounds[0].isPlaying);
         Do("wait 1");
         Assert.True(sounds[0].isPlaying);
+        Do("part Enemy_otherChar(Clone) Player", "wait 0.5", "touch Enemy_otherChar(Clone) Player", "wait 1");
+        Assert.False(sounds[0].isPlaying);
+        Do("wait 0.6");
+        Assert.True(sounds[0].isPlaying);
         Repeat(3, "touch SwordHitbox Enemy_otherChar(Clone)", "part SwordHitbox Enemy_otherChar(Clone)");
         Assert.True(sounds[1].isPlaying && sounds[2].isPlaying);
         Do("wait 4");
@@ -326,25 +338,38 @@ public class JobTests : Play
         Host.Start(3);
         var player = Find("Player");
         var run = player.GetComponents<AudioSource>().Single(s => s.clip?.name == "Run");
-        Do("wait 0.1", "press Escape");
+        Do("wait 0.1", "touch Player Lever", "press Escape");
         Assert.Equal(0f, Time.timeScale);
         Assert.NotNull(Find("PauseMenu"));
         Assert.False(player.GetComponent<PlayerController>().enabled || player.GetComponent<Animator>().enabled);
         Assert.True(run.mute);
         Assert.False(Get<AudioSource>("ArenaMusic").mute);
-        Do("hold 0.5 Horizontal=1");
+        Do("hold 0.5 Horizontal=1", "press E");
         Assert.Equal(0f, player.transform.position.x);
+        Assert.NotNull(Find("LeverPrompt"));
 
         Do("press Escape");
         Assert.Equal(1f, Time.timeScale);
         Assert.Null(Find("PauseMenu"));
-        Assert.True(player.GetComponent<PlayerController>().enabled && !run.mute);
+        Assert.True(player.GetComponent<PlayerController>().enabled && Get<LeverController>("Lever").enabled && !run.mute);
 
         Do("press Escape", "click Resume");
         Assert.Equal(1f, Time.timeScale);
         Assert.Null(Find("PauseMenu"));
         Do("hold 0.5 Horizontal=1");
         Assert.True(player.transform.position.x > 2f);
+
+        // A script left off and listed in scriptsToExclude stays off after either way of resuming.
+        Host.Start(3);
+        var trap = Get<Traps>("Trap");
+        trap.enabled = false;
+        Build.Set(Get<PauseController>("PauseController"), "scriptsToExclude", new MonoBehaviour[] { trap });
+        Do("wait 0.1", "press Escape", "press Escape");
+        Assert.False(trap.enabled);
+        Do("press Escape");
+        Build.Set(Get<ButtonResume>("Resume"), "scriptsToExclude", new MonoBehaviour[] { trap });
+        Do("click Resume");
+        Assert.False(trap.enabled);
 
         Host.Start(3);
         Do("wait 0.1", "press Escape", "click Menu", "wait 0.6");
