@@ -10,7 +10,7 @@ using Xunit;
 public class JobTests : Play
 {
     [Fact]
-    public void Job1_SplashFadesOnAnyKeyAndOpensTheMenuAfterFourSeconds()
+    public void SplashFadesOnAnyKeyAndOpensTheMenuAfterFourSeconds()
     {
         Host.Start(0);
         Do("wait 0.1", "press Space");
@@ -22,7 +22,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void Job2_PlayFadesAndLoadsThePrologue_OtherChangersLoadTheirScenes()
+    public void PlayFadesAndLoadsThePrologue_OtherChangersLoadTheirScenes()
     {
         Host.Start(1);
         Do("wait 0.6", "click Play");
@@ -48,7 +48,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void Job3_EachQuitButtonEndsTheGame()
+    public void EachQuitButtonEndsTheGame()
     {
         foreach (var (scene, keys, button) in new[] { (1, "Space", "QuitGame"), (1, "Space", "Quit"), (3, "Escape", "Exit") })
         {
@@ -59,7 +59,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void Job4_OneMenuMusicSurvivesLoadsAndFadesIn_UntilItStopsPersisting()
+    public void OneMenuMusicSurvivesLoadsAndFadesIn_UntilItStopsPersisting()
     {
         Host.Start(0);
         Do("wait 0.2");
@@ -79,7 +79,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void Job5_SettingsCanvasAndVolumeSliderSetTheMixerAndKeepItAfterARestart()
+    public void SettingsCanvasAndVolumeSliderSetTheMixerAndKeepItAfterARestart()
     {
         Host.Start(1);
         Do("wait 0.1", "click Settings");
@@ -100,7 +100,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void Job7_PrologueShowsTheControlHintThenTheMannequinHint_FadeInHides()
+    public void PrologueShowsTheControlHintThenTheMannequinHint_FadeInHides()
     {
         Host.Start(2);
         Do("wait 1.9");
@@ -116,7 +116,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void Job8_DialogueShowsEachLineOnceInOrder_ECompletesAndAdvances_ThenThePlayerMoves()
+    public void DialogueShowsEachLineOnceInOrder_ECompletesAndAdvances_ThenThePlayerMoves()
     {
         Host.Start(2);
         var player = Find("Player");
@@ -146,7 +146,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void Job9_AxesMoveAndFaceThePlayer_RollDashes_CameraAndShadowFollow()
+    public void AxesMoveAndFaceThePlayer_RollDashes_CameraAndShadowFollow()
     {
         Host.Start(3);
         var player = Find("Player");
@@ -168,7 +168,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void Job10_AttacksSetTheAnimator_HeavyPlaysTwoSwordSounds_AttackEndAllowsARoll()
+    public void AttacksSetTheAnimator_HeavyPlaysTwoSwordSounds_AttackEndAllowsARoll()
     {
         Host.Start(3);
         var player = Find("Player");
@@ -189,7 +189,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void Job11_ThreeSwordHitsOnTheDummyFadeToBlackAndLoadTheArena()
+    public void ThreeSwordHitsOnTheDummyFadeToBlackAndLoadTheArena()
     {
         Host.Start(2);
         Repeat(3, "press StabAttack", "touch SwordHitbox Dummy", "part SwordHitbox Dummy", "event Player EndSwordAttack");
@@ -201,7 +201,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void Job12_EnemySwordsAndTrapsHurtAndPushThePlayer_AtZeroHealthHeDies()
+    public void EnemySwordsAndTrapsHurtAndPushThePlayer_AtZeroHealthHeDies()
     {
         Host.Start(3);
         var player = Find("Player");
@@ -229,7 +229,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void Job13_DeathScreenButtonsWorkOnceEnabled_MenuAndPlayAgain()
+    public void DeathScreenButtonsWorkOnceEnabled_MenuAndPlayAgain()
     {
         foreach (var (button, scene) in new[] { ("ButtonMenu", 1), ("ButtonPlay", 3) })
         {
@@ -255,7 +255,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void Job14_TheLeverReleasesTheEnemiesOneByOne_TheLastDefeatShowsTheWinScreen()
+    public void TheLeverReleasesTheEnemiesOneByOne_TheLastDefeatShowsTheWinScreen()
     {
         Host.Start(3);
         Do("wait 0.1", "touch Player Lever", "press E");
@@ -281,7 +281,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void Job15_EnemiesChaseFaceAndAttackThePlayer_TakeHitsAndReportTheirDeath()
+    public void EnemiesChaseFaceAndAttackThePlayer_TakeHitsAndReportTheirDeath()
     {
         Host.Start(3);
         Do("wait 0.1", "hold 1 Horizontal=1", "touch Player Lever", "press E", "wait 1.1");
@@ -333,7 +333,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void Job16_EscapePausesAndResumes_ResumeAndMenuButtonsWork()
+    public void EscapePausesAndResumes_ResumeAndMenuButtonsWork()
     {
         Host.Start(3);
         var player = Find("Player");

@@ -5,7 +5,7 @@ using Xunit;
 public class NoSceneTests : Play
 {
     [Fact]
-    public void Job6_HoverMakesTheLabelItalicAndPlainAgain_KeepingItsOtherStyles()
+    public void HoverMakesTheLabelItalicAndPlainAgain_KeepingItsOtherStyles()
     {
         var go = new GameObject("Buttons");
         var label = go.AddComponent<TextMeshProUGUI>();
@@ -36,7 +36,7 @@ public class NoSceneTests : Play
     }
 
     [Fact]
-    public void Job17_Move2DMovesByTheAxes_RunsWithShift_NoFasterOnDiagonals_FreezesWhileAttacking()
+    public void Move2DMovesByTheAxes_RunsWithShift_NoFasterOnDiagonals_FreezesWhileAttacking()
     {
         var go = new GameObject("Walker");
         var move = go.AddComponent<Move_2D>();
